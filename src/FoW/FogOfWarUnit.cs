@@ -1,0 +1,20 @@
+using System;
+using UnityEngine;
+
+namespace FoW
+{
+  [Serializable]
+  public enum FogOfWarPhysics
+  {
+    /// <summary>
+    /// This selects which physics system fog-of-war units use, or none.
+    /// </summary>
+    None,Physics2D,Physics3D
+  }
+
+  [Serializable]
+  public enum FogOfWarPlane
+  {
+    XY,YZ,XZ
+  }
+}

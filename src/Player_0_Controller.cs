@@ -1,0 +1,61 @@
+using UnityEngine;
+
+public class Player_0_Controller : MonoBehaviour
+{
+    Player ParentPlayer { get; set; }
+    private float movex;
+    private float movez;
+    private float turnx;
+    private float turnz;
+    public GameObject shockwave;
+
+    void Start()
+    {
+        ParentPlayer = gameObject.GetComponent<Player>();
+    }
+
+    void Update()
+    {
+        if (ParentPlayer.IsPlayerDead)
+            return;
+
+        // Mathf.Round(-0.5) is 0, so the trigger only fires once the raw axis goes below -0.5.
+        if (Mathf.Round(Input.GetAxisRaw("R20")) < 0) // RIGHT_TRIGGER
+            ParentPlayer.Shoot();
+
+        movez = Input.GetAxis("Vertical0") * ParentPlayer.playerspeed;
+        movex = Input.GetAxis("Horizontal0") * ParentPlayer.playerspeed;
+
+        // Velocity is overwritten every frame, so forces from collisions never build up.
+        GetComponent<Rigidbody>().velocity = new Vector3(movex, 0, movez);
+
+        turnx = Input.GetAxis("Right_analog_x0");
+        turnz = Input.GetAxis("Right_analog_z0");
+        float angle = 0;
+
+        // Each stick axis under 0.2 counts as zero. With both at zero, the previous facing is
+        // kept.
+        float deadzone = 0.2f;
+        if (Mathf.Abs(turnx) < deadzone)
+            turnx = 0;
+
+        if (Mathf.Abs(turnz) < deadzone)
+            turnz = 0;
+
+        if (turnx != 0 || turnz != 0)
+        {
+            // Stick x = 1, z = 0 gives 90. Rotating about Vector3.down then faces the player along
+            // -X.
+            angle = Mathf.Atan2(turnx, turnz) * Mathf.Rad2Deg;
+            transform.rotation = Quaternion.AngleAxis(angle, Vector3.down);
+        }
+
+        if (Input.GetButtonDown("Right_bumper0"))
+            ParentPlayer.Swap();
+
+        if (Input.GetButtonDown("Left_bumper0")) {
+            ParentPlayer.Shockwave();
+            var instance = Instantiate(shockwave, transform.position, transform.rotation);
+        }
+    }
+}
