@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Linq;
 using FoW;
-using UnityEngine.UI;
 using UnityStandardAssets.Utility;
 using System.Collections.Generic;
 

@@ -17,4 +17,10 @@ namespace FoW
   {
     XY,YZ,XZ
   }
+
+  // Stands in for the fog-of-war asset's unit; the fog itself is drawn by a renderer, which isn't rebuilt.
+  public class FogOfWarUnit : MonoBehaviour
+  {
+    public float radius;
+  }
 }
