@@ -86,12 +86,13 @@ namespace UnityEngine
                 body.position += body.velocity * Time.fixedDeltaTime;
 
             var colliders = UnityEngine.Object.FindObjectsOfType<Collider>();
+            var centres = colliders.Select(c => c.transform.position).ToArray();
             for (int i = 0; i < colliders.Length; i++)
             {
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
                     var pair = (colliders[i], colliders[j]);
-                    if ((colliders[i].transform.position - colliders[j].transform.position).magnitude > colliders[i].radius + colliders[j].radius)
+                    if ((centres[i] - centres[j]).magnitude > colliders[i].radius + colliders[j].radius)
                         touching.Remove(pair);
                     else if (touching.Add(pair))
                     {
