@@ -33,7 +33,7 @@ public static class Program
         for (int i = 0; i < 4; i++)
         {
             var screen = (Enumerators.Screen_Types)i;
-            var camera = (UnityEngine.Camera)typeof(GameManager).GetField("CFG_Camera_GameArea_" + i).GetValue(manager);
+            var camera = Scene.CameraOf(manager, i);
             var player = manager.GetPlayer(screen).GetComponent<Player>();
             Console.WriteLine(FormattableString.Invariant(
                 $"screen {i} {screen}: camera {(camera.enabled ? "on" : "off")} {camera.rect} size {camera.orthographicSize} follows {camera.GetComponent<FollowTarget>().target.gameObject.name}"));

@@ -59,6 +59,8 @@ public static class Scene
 
     static void Set(GameManager manager, string field, object value) => typeof(GameManager).GetField(field).SetValue(manager, value);
 
+    public static Camera CameraOf(GameManager manager, int screen) => (Camera)typeof(GameManager).GetField("CFG_Camera_GameArea_" + screen).GetValue(manager);
+
     static GameObject Make(string name, string tag, Vector3 position, float radius, bool prefab = false)
     {
         var obj = new GameObject(name, prefab) { tag = tag };

@@ -18,7 +18,7 @@ public class GameTests
     GameObject PlayerOn(int screen) => manager.GetPlayer((Screen_Types)screen);
     Transform Area(int screen) => manager.GetSpawnOrigin((Screen_Types)screen).transform;
     ScreenCFG Config(int screen) => manager.Current_ScreenConfiguration[screen];
-    Camera CameraOf(int screen) => (Camera)typeof(GameManager).GetField("CFG_Camera_GameArea_" + screen).GetValue(manager);
+    Camera CameraOf(int screen) => Scene.CameraOf(manager, screen);
     static int Bullets => Object.FindObjectsOfType<Player_Bullet>().Length;
 
     static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.05f, $"expected {expected}, got {actual}");
