@@ -103,10 +103,11 @@ public class Player : MonoBehaviour
         Invoke("UnSwap", GameManager.Singleton.CFG_Player_SwapScreen_Cooldown);
     }
 
-    public void Shockwave()
+    // Returns whether the shockwave fired, so the controller shows its effect only then.
+    public bool Shockwave()
     {
         if (shockBlocked || IsPlayerDead)
-            return;
+            return false;
 
         shockBlocked = true;
 
@@ -125,6 +126,7 @@ public class Player : MonoBehaviour
         }
 
         Invoke("UnShock", GameManager.Singleton.CFG_Player_ShockWave_Cooldown);
+        return true;
     }
 
 }

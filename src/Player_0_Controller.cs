@@ -53,8 +53,7 @@ public class Player_0_Controller : MonoBehaviour
         if (Input.GetButtonDown("Right_bumper0"))
             ParentPlayer.Swap();
 
-        if (Input.GetButtonDown("Left_bumper0")) {
-            ParentPlayer.Shockwave();
+        if (Input.GetButtonDown("Left_bumper0") && ParentPlayer.Shockwave()) {
             var instance = Instantiate(shockwave, transform.position, transform.rotation);
         }
     }

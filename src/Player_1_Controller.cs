@@ -57,8 +57,7 @@ public class Player_1_Controller : MonoBehaviour
         if (Input.GetButtonDown("Right_bumper1"))
             ParentPlayer.Swap();
 
-        if (Input.GetButtonDown("Left_bumper1")) {
-            ParentPlayer.Shockwave();
+        if (Input.GetButtonDown("Left_bumper1") && ParentPlayer.Shockwave()) {
             var instance = Instantiate(shockwave, transform.position, transform.rotation);
         }
     }

@@ -53,8 +53,7 @@ public class Player_2_Controller : MonoBehaviour
         if (Input.GetButtonDown("Right_bumper2"))
             ParentPlayer.Swap();
 
-        if (Input.GetButtonDown("Left_bumper2")) {
-            ParentPlayer.Shockwave();
+        if (Input.GetButtonDown("Left_bumper2") && ParentPlayer.Shockwave()) {
             var instance = Instantiate(shockwave, transform.position, transform.rotation);
         }
     }

@@ -54,8 +54,7 @@ public class Player_3_Controller : MonoBehaviour
         if (Input.GetButtonDown("Right_bumper3"))
             ParentPlayer.Swap();
 
-        if (Input.GetButtonDown("Left_bumper3")) {
-            ParentPlayer.Shockwave();
+        if (Input.GetButtonDown("Left_bumper3") && ParentPlayer.Shockwave()) {
             var instance = Instantiate(shockwave, transform.position, transform.rotation);
         }
     }

@@ -20,6 +20,7 @@ public class GameTests
     ScreenCFG Config(int screen) => manager.Current_ScreenConfiguration[screen];
     Camera CameraOf(int screen) => Scene.CameraOf(manager, screen);
     static int Bullets => Object.FindObjectsOfType<Player_Bullet>().Length;
+    static int ShockwaveEffects => Object.FindObjectsOfType<Transform>().Count(t => t.gameObject.name == "Shockwave(Clone)");
 
     static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.05f, $"expected {expected}, got {actual}");
 
@@ -152,7 +153,7 @@ public class GameTests
 
         far.position = new Vector3(0, 0, 8);
         Scene.Play("1 Left_bumper0");
-        Assert.Equal(1, Area(0).childCount);
+        Assert.Equal((1, 1), (Area(0).childCount, ShockwaveEffects));
     }
 
     [Fact]
