@@ -58,7 +58,7 @@ public class Player_1_Controller : MonoBehaviour
             ParentPlayer.Swap();
 
         if (Input.GetButtonDown("Left_bumper1") && ParentPlayer.Shockwave()) {
-            var instance = Instantiate(shockwave, transform.position, transform.rotation);
+            Instantiate(shockwave, transform.position, transform.rotation);
         }
     }
 }

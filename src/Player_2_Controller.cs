@@ -54,7 +54,7 @@ public class Player_2_Controller : MonoBehaviour
             ParentPlayer.Swap();
 
         if (Input.GetButtonDown("Left_bumper2") && ParentPlayer.Shockwave()) {
-            var instance = Instantiate(shockwave, transform.position, transform.rotation);
+            Instantiate(shockwave, transform.position, transform.rotation);
         }
     }
 }

@@ -55,7 +55,7 @@ public class Player_3_Controller : MonoBehaviour
             ParentPlayer.Swap();
 
         if (Input.GetButtonDown("Left_bumper3") && ParentPlayer.Shockwave()) {
-            var instance = Instantiate(shockwave, transform.position, transform.rotation);
+            Instantiate(shockwave, transform.position, transform.rotation);
         }
     }
 }
